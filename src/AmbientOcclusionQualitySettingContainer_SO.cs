@@ -3,10 +3,8 @@ namespace ELLEDEX.UI.Core.GameSettings
     public class AmbientOcclusionQualitySettingContainer_SO : GameSettingPresetContainer_SO<AmbientOcclusionQualitySettingPreset_SO>
     {
         #region EDITOR ONLY
-#if UNITY_EDITOR
         protected override string strEditorAssetPath => "ScriptableObjects/GameSettings/AmbientOcclusion";
         protected override string strEditorNewPresetName => "AmbientOcclusionQualityPreset";
-#endif
         #endregion
     }
 }

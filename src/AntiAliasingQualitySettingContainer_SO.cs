@@ -3,10 +3,8 @@ namespace ELLEDEX.UI.Core.GameSettings
     public class AntiAliasingQualitySettingContainer_SO : GameSettingPresetContainer_SO<AntiAliasingQualitySettingPreset_SO>
     {
         #region EDITOR ONLY
-#if UNITY_EDITOR
         protected override string strEditorAssetPath => "ScriptableObjects/GameSettings/AntiAliasing";
         protected override string strEditorNewPresetName => "AntiAliasingQualityPreset";
-#endif
         #endregion
     }
 }

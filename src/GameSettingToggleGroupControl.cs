@@ -1,7 +1,6 @@
 using ELLEDEX.SaveLoad;
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace ELLEDEX.UI.Core.GameSettings

@@ -5,7 +5,7 @@ using System.Text;
 using LB_Utility.Maths;
 using LB_Utility.Singletons;
 using MM.GameState;
-using MM.SaveLoad;
+using ELLEDEX.SaveLoad;
 using Rewired;
 using UnityEngine;
 using UnityEngine.UI;

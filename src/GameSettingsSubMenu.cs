@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using DG.Tweening;
-using LB_Utility;
 using ELLEDEX.UI.Common;
-using ELLEDEX.UI.Controls;
-using ELLEDEX.UI.NavMenu;
 using Sirenix.OdinInspector;
-using Unity.Localization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Localization.Components;
-using UnityEngine.Localization.SmartFormat.PersistentVariables;
 using UnityEngine.UI;
 
 namespace ELLEDEX.UI.Core.GameSettings

@@ -1,4 +1,3 @@
-using WelroRix.Singletons;
 using ELLEDEX.UI.Core.GameSettings;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -54,6 +53,13 @@ namespace ELLEDEX.UI.Core.GameSettings
 				SetShadowResolution,
 				m_shadowResolutionSettingContainer.iDefaultValue,
 				m_shadowResolutionSettingContainer);
+
+			//Texture Quality
+			InitializePresetSliderControl(
+				m_textureQualitySlider,
+				SetTextureQuality,
+				m_textureQualitySettingContainer.iDefaultValue,
+				m_textureQualitySettingContainer);
 
 			//Anti-Aliasing
 			InitializePresetSliderControl(

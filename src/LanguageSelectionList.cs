@@ -92,6 +92,8 @@ namespace ELLEDEX.UI.Core.GameSettings
 
 				newLanguageToggle.group = m_ToggleGroup;
 			}
+
+			LocalizationSettings.SelectedLocaleChanged += LocalizationSettings_SelectedLocaleChanged;
 		}
 
 		private void LocalizationSettings_SelectedLocaleChanged(Locale locale)

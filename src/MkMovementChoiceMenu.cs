@@ -1,4 +1,4 @@
-using WelroRix.Singletons;
+using LB_Utility.Singletons;
 using ELLEDEX.Audio;
 using ELLEDEX.InputUtils;
 using ELLEDEX.SaveLoad;

@@ -5,9 +5,8 @@ using ELLEDEX.Entities.SubComponents;
 using ELLEDEX.InputUtils;
 using ELLEDEX.SaveLoad;
 using System;
-using Rewired.ControllerExtensions;
 using UnityEngine;
-using WelroRix.Singletons;
+using LB_Utility.Singletons;
 using DG.Tweening;
 using Rewired;
 

@@ -4,7 +4,6 @@ using LB_Utility.Unity;
 using ELLEDEX.Audio;
 using ELLEDEX.InputUtils;
 using ELLEDEX.InputUtils.ControlMapper;
-using ELLEDEX.Localization;
 using ELLEDEX.UI.Core.GameSettings;
 using Rewired;
 using Rewired.InputMapper;
