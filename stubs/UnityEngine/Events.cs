@@ -79,7 +79,6 @@ namespace UnityEngine.Events
         private protected override Type argumentType => null;
 
         public void AddListener(UnityAction call) => m_liListeners.Add(call);
-        public void RemoveListener(UnityAction call) => m_liListeners.Remove(call);
         public void RemoveAllListeners() => m_liListeners.Clear();
 
         public void Invoke()
@@ -99,7 +98,6 @@ namespace UnityEngine.Events
         private protected override Type argumentType => typeof(T0);
 
         public void AddListener(UnityAction<T0> call) => m_liListeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_liListeners.Remove(call);
         public void RemoveAllListeners() => m_liListeners.Clear();
 
         public void Invoke(T0 arg0)

@@ -30,7 +30,6 @@ namespace ELLEDEX.InputUtils
 
         // The top one decides the enabled map categories of every player; empty means Default.
         private readonly List<ControllerMapRuleSet> m_liControllerMapRuleSets = new List<ControllerMapRuleSet>();
-        private bool m_bSavedMapsLoaded;
 
         protected override void Awake()
         {
@@ -38,14 +37,9 @@ namespace ELLEDEX.InputUtils
             ReInput.ControllerConnectedEvent += OnControllerConnected;
             Cursor.lockState = s_eCursorLockMode;
 
-            // Without an awake SaveLoadManager the saved bindings are loaded in Start.
-            m_bSavedMapsLoaded = ControlMapper.ControlMapper.bLoadSavedMaps();
+            // The SaveLoadManager is awake before this manager, so the saved bindings are there.
+            ControlMapper.ControlMapper.LoadSavedMaps();
             ApplyControllerMapRuleSet();
-        }
-
-        private void Start()
-        {
-            m_bSavedMapsLoaded = m_bSavedMapsLoaded || ControlMapper.ControlMapper.bLoadSavedMaps();
         }
 
         protected override void OnDestroy()
