@@ -2,9 +2,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 {
     public class AntiAliasingQualitySettingContainer_SO : GameSettingPresetContainer_SO<AntiAliasingQualitySettingPreset_SO>
     {
-        #region EDITOR ONLY
         protected override string strEditorAssetPath => "ScriptableObjects/GameSettings/AntiAliasing";
         protected override string strEditorNewPresetName => "AntiAliasingQualityPreset";
-        #endregion
     }
 }

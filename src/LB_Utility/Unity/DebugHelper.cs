@@ -5,7 +5,6 @@ namespace LB_Utility.Unity
     public enum LogPrefix
     {
         ControlMapper,
-        Input,
         SaveLoad,
     }
 
