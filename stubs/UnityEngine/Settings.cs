@@ -85,12 +85,17 @@ namespace UnityEngine
         public static FullScreenMode fullScreenMode { get; set; }
 
         // Resizes every root Canvas to the new size; their subtrees get OnRectTransformDimensionsChange.
+        internal const string c_strWidthKey = "Screenmanager Resolution Width", c_strHeightKey = "Screenmanager Resolution Height", c_strModeKey = "Screenmanager Fullscreen mode";
+
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
             currentResolution = new Resolution { width = width, height = height, refreshRate = currentResolution.refreshRate };
             Screen.width = width;
             Screen.height = height;
             fullScreenMode = fullscreenMode;
+            PlayerPrefs.SetFloat(c_strWidthKey, width);
+            PlayerPrefs.SetFloat(c_strHeightKey, height);
+            PlayerPrefs.SetFloat(c_strModeKey, (int)fullscreenMode);
             var size = new Vector2(width, height);
             foreach (Component c in Component.s_liAll.ToArray())
             {

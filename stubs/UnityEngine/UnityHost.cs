@@ -69,13 +69,16 @@ namespace UnityEngine
             Application.streamingAssetsPath = strPath;
         }
 
+        // The start mode, unless a previous run set one: like Unity, the player starts in the last mode it was set to.
         public static void SetDisplay(Resolution[] arResolutions, Resolution current, FullScreenMode eMode)
         {
             Screen.s_arResolutions = (Resolution[])arResolutions.Clone();
+            current.width = (int)PlayerPrefs.GetFloat(Screen.c_strWidthKey, current.width);
+            current.height = (int)PlayerPrefs.GetFloat(Screen.c_strHeightKey, current.height);
             Screen.currentResolution = current;
             Screen.width = current.width;
             Screen.height = current.height;
-            Screen.fullScreenMode = eMode;
+            Screen.fullScreenMode = (FullScreenMode)(int)PlayerPrefs.GetFloat(Screen.c_strModeKey, (int)eMode);
         }
 
         public static void SetQualityLevels(QualityLevel[] arLevels, int iCurrent)
