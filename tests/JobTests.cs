@@ -105,9 +105,11 @@ namespace ELLEDEX.Tests
         [InlineData("slide ScreenResolution 2", "2560x1080 FullScreenWindow, ultra-wide True")]
         public void WindowModeOrResolutionAppliesBothOnSave(string _strEdit, string _strScreen)
         {
-            var run = Run($"show settings; {_strEdit}; state; click SaveHoldButton; state");
+            string strData = NewData();
+            var run = Run($"show settings; {_strEdit}; state; click SaveHoldButton; state", strData);
             Assert.Contains("screen: 1920x1080 FullScreenWindow, ultra-wide False", run["state"]);
             Assert.Contains("screen: " + _strScreen, run["state#2"]);
+            Assert.Contains("screen: " + _strScreen.Split(',')[0], Run("state", strData)["state"]);
         }
 
         [Fact]
