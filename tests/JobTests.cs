@@ -109,7 +109,7 @@ namespace ELLEDEX.Tests
             var run = Run($"show settings; {_strEdit}; state; click SaveHoldButton; state", strData);
             Assert.Contains("screen: 1920x1080 FullScreenWindow, ultra-wide False", run["state"]);
             Assert.Contains("screen: " + _strScreen, run["state#2"]);
-            Assert.Contains("screen: " + _strScreen.Split(',')[0], Run("state", strData)["state"]);
+            Assert.Contains("screen: " + _strScreen, Run("state", strData)["state"]);
         }
 
         [Fact]

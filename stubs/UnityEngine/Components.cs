@@ -8,11 +8,15 @@ namespace UnityEngine
         // A root canvas (not inside another UI rect) takes the screen size, as Unity's screen-space canvases do.
         internal bool isRootCanvas => !(transform.parent is RectTransform);
 
+        // Set when the canvas took the screen size; its first canvas update tells the UI below.
+        internal bool m_bResized;
+
         internal override void EngineAwake()
         {
             if (isRootCanvas && transform is RectTransform rt && Screen.width > 0)
             {
                 rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+                m_bResized = true;
             }
         }
     }

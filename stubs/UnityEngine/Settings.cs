@@ -107,7 +107,7 @@ namespace UnityEngine
             }
         }
 
-        private static void SendDimensionsChanged(Transform t)
+        internal static void SendDimensionsChanged(Transform t)
         {
             if (t is RectTransform)
             {

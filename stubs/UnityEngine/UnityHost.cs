@@ -31,6 +31,14 @@ namespace UnityEngine
             Time.time += fDeltaTime;
             Time.unscaledTime += fDeltaTime;
             Time.frameCount++;
+            foreach (Component c in Component.s_liAll.ToArray())
+            {
+                if (c is Canvas canvas && canvas.m_bResized)
+                {
+                    canvas.m_bResized = false;
+                    Screen.SendDimensionsChanged(canvas.transform);
+                }
+            }
             var liBehaviours = new List<Behaviour>();
             foreach (Component c in Component.s_liAll)
             {
