@@ -10,6 +10,7 @@ using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
 using static ELLEDEX.Tests.ExampleRun;
+using ELLEDEX.Example;
 
 namespace ELLEDEX.Tests
 {
@@ -21,29 +22,12 @@ namespace ELLEDEX.Tests
     public class EngineTests
     {
         /// <summary>
-        /// Sets serialized fields by name, as scene loading does.
-        /// </summary>
-        static T Set<T>(T _target, params (string, object)[] _arFields)
-        {
-            foreach ((string strField, object value) in _arFields)
-            {
-                FieldInfo field = null;
-                for (Type type = _target.GetType(); field == null; type = type.BaseType)
-                {
-                    field = type.GetField(strField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                }
-                field.SetValue(_target, value);
-            }
-            return _target;
-        }
-
-        /// <summary>
         /// A component added to an inactive object, its fields set, then woken by activating it.
         /// </summary>
         static T Awoken<T>(GameObject _go, params (string, object)[] _arFields) where T : Component
         {
             _go.SetActive(false);
-            T component = Set(_go.AddComponent<T>(), _arFields);
+            T component = SceneKit.Set(_go.AddComponent<T>(), _arFields);
             _go.SetActive(true);
             return component;
         }
@@ -59,12 +43,12 @@ namespace ELLEDEX.Tests
         [Fact]
         public void LaterCameraTakesLastAntiAliasingChoiceAndFollows()
         {
-            Set(new AntiAliasingQualitySettingPreset(), ("m_bEnabled", false), ("m_eQuality", AntialiasingQuality.Low)).ApplyPreset();
+            SceneKit.Set(new AntiAliasingQualitySettingPreset(), ("m_bEnabled", false), ("m_eQuality", AntialiasingQuality.Low)).ApplyPreset();
             UniversalAdditionalCameraData camera = new GameObject("Camera").AddComponent<UniversalAdditionalCameraData>();
             Awoken<AntiAliasingQualityChangedListener>(camera.gameObject, ("m_cameraData", camera));
             Assert.Equal((AntialiasingMode.None, AntialiasingQuality.Low), (camera.antialiasing, camera.antialiasingQuality));
 
-            Set(new AntiAliasingQualitySettingPreset(), ("m_eQuality", AntialiasingQuality.Medium)).ApplyPreset();
+            SceneKit.Set(new AntiAliasingQualitySettingPreset(), ("m_eQuality", AntialiasingQuality.Medium)).ApplyPreset();
             Assert.Equal((AntialiasingMode.SubpixelMorphologicalAntiAliasing, AntialiasingQuality.Medium), (camera.antialiasing, camera.antialiasingQuality));
         }
 
@@ -134,9 +118,9 @@ namespace ELLEDEX.Tests
         [InlineData(2, false)]
         public void PresetContainerGivesNullDefaultAndIgnoresApplyOutOfRange(int _iIndex, bool _bInRange)
         {
-            DialogueScrollSpeedSettingPreset_SO Preset(float _fInterval) => Set(ScriptableObject.CreateInstance<DialogueScrollSpeedSettingPreset_SO>(),
-                ("m_settingPreset", Set(new DialogueScrollSpeedSettingPreset(), ("m_fShowNextCharacterInterval", _fInterval))));
-            DialogueScrollSpeedSettingContainer_SO container = Set(ScriptableObject.CreateInstance<DialogueScrollSpeedSettingContainer_SO>(),
+            DialogueScrollSpeedSettingPreset_SO Preset(float _fInterval) => SceneKit.Set(ScriptableObject.CreateInstance<DialogueScrollSpeedSettingPreset_SO>(),
+                ("m_settingPreset", SceneKit.Set(new DialogueScrollSpeedSettingPreset(), ("m_fShowNextCharacterInterval", _fInterval))));
+            DialogueScrollSpeedSettingContainer_SO container = SceneKit.Set(ScriptableObject.CreateInstance<DialogueScrollSpeedSettingContainer_SO>(),
                 ("m_iDefaultValue", _iIndex), ("m_arSettingPresets", new[] { Preset(0.05f), Preset(0.005f) }));
             container.ApplyPreset(0);
             container.ApplyPreset(_iIndex);
