@@ -31,7 +31,7 @@ namespace ELLEDEX.Example
         // Slider value text modes of GameSettingSliderControl.
         const int c_iNormalizedMultiplied = 1, c_iAbsolute = 2, c_iAbsoluteMultiplied = 3;
 
-        public static readonly string[] s_arLocaleCodes = { "en", "de" };
+        static readonly string[] s_arLocaleCodes = { "en", "de" };
 
         static readonly Dictionary<string, string[]> s_dictStrings = new Dictionary<string, string[]>
         {
@@ -66,14 +66,13 @@ namespace ELLEDEX.Example
         };
 
         public GameObject m_goRoot;
-        public Transform m_prefabs;
+        Transform m_prefabs;
         public UniversalAdditionalCameraData m_cameraData;
         public Light m_light;
         public ScriptableRendererFeature m_ssaoFeature;
         public AudioMixer m_mixer;
         public RectTransform m_rtHud;
         public GameSettingsMenu m_settingsMenu;
-        public MkMovementChoiceMenu m_movementChoiceMenu;
 
         UIConstants m_uiConstants = Asset<UIConstants>("UIConstants");
         Transform m_window;
@@ -550,7 +549,7 @@ namespace ELLEDEX.Example
         {
             GameObject go = Ui("MovementChoiceMenu", _canvas, true);
             go.AddComponent<CanvasGroup>();
-            m_movementChoiceMenu = go.AddComponent<MkMovementChoiceMenu>();
+            MkMovementChoiceMenu menu = go.AddComponent<MkMovementChoiceMenu>();
             ToggleGroup choices = Ui<ToggleGroup>("MovementChoices", go.transform);
 
             MkMovementChoiceToggle Choice(string _strName)
@@ -565,8 +564,8 @@ namespace ELLEDEX.Example
                     ("m_selectedTextColor", new Color(1f, 0.85f, 0.3f)));
             }
 
-            m_movementChoiceMenu.Set(("m_mouseMovementToggle", Choice("MouseMovementChoice")), ("m_keyboardMovementToggle", Choice("KeyboardMovementChoice")));
-            Button<Button>("PlayButton", go.transform, null, (m_movementChoiceMenu, nameof(MkMovementChoiceMenu.OnPlayButtonClicked)));
+            menu.Set(("m_mouseMovementToggle", Choice("MouseMovementChoice")), ("m_keyboardMovementToggle", Choice("KeyboardMovementChoice")));
+            Button<Button>("PlayButton", go.transform, null, (menu, nameof(MkMovementChoiceMenu.OnPlayButtonClicked)));
         }
     }
 }
