@@ -21,10 +21,6 @@ namespace ELLEDEX.Example
             RewiredHost.Reset();
             ReIconedHost.Reset();
 
-            RewiredHost.AddMapCategory(Category.Default, "Default");
-            RewiredHost.AddMapCategory(Category.UI, "UI");
-            RewiredHost.AddMapCategory(Category.Assignment, "Assignment");
-
             RewiredHost.AddAction(Actions.MoveHorizontal, "MoveHorizontal", InputActionType.Axis, Category.Default);
             RewiredHost.AddAction(Actions.MoveVertical, "MoveVertical", InputActionType.Axis, Category.Default);
             RewiredHost.AddAction(Actions.Attack, "Attack", InputActionType.Button, Category.Default);
@@ -36,13 +32,6 @@ namespace ELLEDEX.Example
             RewiredHost.AddAction(Actions.UISwitchLeftPrimary, "UISwitchLeftPrimary", InputActionType.Button, Category.UI);
             RewiredHost.AddAction(Actions.UISwitchRightPrimary, "UISwitchRightPrimary", InputActionType.Button, Category.UI);
             RewiredHost.AddAction(Actions.CancelElementAssignment, "CancelElementAssignment", InputActionType.Button, Category.Assignment);
-
-            foreach (ControllerType eType in new[] { ControllerType.Keyboard, ControllerType.Mouse })
-            {
-                RewiredHost.AddLayout(eType, c_iLayoutKeyboardMovement, "KeyboardMovement");
-                RewiredHost.AddLayout(eType, c_iLayoutLeftMouseMovement, "LeftMouseMovement");
-            }
-            RewiredHost.AddLayout(ControllerType.Joystick, c_iLayoutDefault, "Default");
 
             BuildKeyboardMouseMaps();
             BuildJoystickMaps();
@@ -64,7 +53,6 @@ namespace ELLEDEX.Example
             }
             RewiredHost.AssignKeyboard(0);
             RewiredHost.AssignMouse(0);
-            RewiredHost.SetJoystickAutoAssignment(true);
 
             // Sprites for some elements only, so the mapper shows both glyphs and text fallbacks.
             foreach (string strKey in new[] { "W", "A", "S", "D", "Space" })

@@ -9,13 +9,10 @@ namespace Rewired
     public static class ReInput
     {
         // Input configuration (Rewired's editor data), filled through RewiredHost.
-        internal static readonly Dictionary<int, string> s_dicMapCategories = new Dictionary<int, string>();
-        internal static readonly Dictionary<(ControllerType, int), string> s_dicLayouts = new Dictionary<(ControllerType, int), string>();
         internal static readonly Dictionary<int, InputAction> s_dicActions = new Dictionary<int, InputAction>();
         internal static readonly Dictionary<(ControllerType, int, int), ControllerMap> s_dicDefaultMaps = new Dictionary<(ControllerType, int, int), ControllerMap>();
         // Joystick maps a player loads when a joystick is assigned to it.
         internal static readonly List<(int iPlayerId, int iCategoryId, int iLayoutId, bool bEnabled)> s_liJoystickStartupMaps = new List<(int, int, int, bool)>();
-        internal static bool s_bAutoAssignJoysticks;
 
         internal static readonly List<Player> s_liPlayers = new List<Player>();
         internal static readonly List<Joystick> s_liJoysticks = new List<Joystick>();
@@ -39,12 +36,9 @@ namespace Rewired
 
         internal static void Reset()
         {
-            s_dicMapCategories.Clear();
-            s_dicLayouts.Clear();
             s_dicActions.Clear();
             s_dicDefaultMaps.Clear();
             s_liJoystickStartupMaps.Clear();
-            s_bAutoAssignJoysticks = false;
             s_liPlayers.Clear();
             s_liJoysticks.Clear();
             s_keyboard = new Keyboard();

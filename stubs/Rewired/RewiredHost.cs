@@ -9,24 +9,12 @@ namespace Rewired
         // Drops the whole configuration, players and joysticks (and the subscribers of the controller events).
         public static void Reset() => ReInput.Reset();
 
-        public static void AddMapCategory(int _iCategoryId, string _strName) => ReInput.s_dicMapCategories[_iCategoryId] = _strName;
-
-        public static void AddLayout(ControllerType _eControllerType, int _iLayoutId, string _strName) => ReInput.s_dicLayouts[(_eControllerType, _iLayoutId)] = _strName;
-
-        public static void AddAction(int _iActionId, string _strName, InputActionType _eType, int _iCategoryId)
-        {
-            RequireCategory(_iCategoryId);
+        public static void AddAction(int _iActionId, string _strName, InputActionType _eType, int _iCategoryId) =>
             ReInput.s_dicActions[_iActionId] = new InputAction(_iActionId, _strName, _eType, _iCategoryId);
-        }
 
         // Declares a default map (also an empty one); binding an element creates it when missing.
         public static void AddDefaultMap(ControllerType _eControllerType, int _iCategoryId, int _iLayoutId)
         {
-            RequireCategory(_iCategoryId);
-            if (!ReInput.s_dicLayouts.ContainsKey((_eControllerType, _iLayoutId)))
-            {
-                throw new ArgumentException($"Rewired: no {_eControllerType} layout {_iLayoutId}");
-            }
             if (ReInput.GetDefaultMap(_eControllerType, _iCategoryId, _iLayoutId) == null)
             {
                 ReInput.s_dicDefaultMaps[(_eControllerType, _iCategoryId, _iLayoutId)] = new ControllerMap(_eControllerType, 0, _iCategoryId, _iLayoutId);
@@ -66,9 +54,6 @@ namespace Rewired
 
         public static void AssignMouse(int _iPlayerId) => RequirePlayer(_iPlayerId).controllers.m_bHasMouse = true;
 
-        // When on, a connecting joystick goes to the player with the fewest joysticks (lowest id on a tie).
-        public static void SetJoystickAutoAssignment(bool _bEnabled) => ReInput.s_bAutoAssignJoysticks = _bEnabled;
-
         // Presses a key for the next frame; false for an unknown key name.
         public static bool PressKey(string _strKeyName) => Press(ReInput.s_keyboard, _strKeyName);
 
@@ -82,15 +67,13 @@ namespace Rewired
             return joystick != null && Press(joystick, _strButtonName);
         }
 
-        // Connects a gamepad, assigns it (when auto-assignment is on), loads its startup maps and raises ControllerConnectedEvent; returns its id.
+        // Connects a gamepad, assigns it to the player with the fewest joysticks (lowest id on a tie), loads its startup maps and raises ControllerConnectedEvent; returns its id.
         public static int ConnectJoystick(string _strName = "Gamepad")
         {
             Joystick joystick = new Joystick(ReInput.s_iNextJoystickId++, _strName);
             ReInput.s_liJoysticks.Add(joystick);
 
-            Player owner = ReInput.s_bAutoAssignJoysticks
-                ? ReInput.s_liPlayers.OrderBy(_player => _player.controllers.joystickCount).ThenBy(_player => _player.id).FirstOrDefault()
-                : null;
+            Player owner = ReInput.s_liPlayers.OrderBy(_player => _player.controllers.joystickCount).ThenBy(_player => _player.id).FirstOrDefault();
             if (owner != null)
             {
                 owner.controllers.m_liJoysticks.Add(joystick);
@@ -149,14 +132,6 @@ namespace Rewired
             if (!_player.controllers.maps.LoadMap(_eControllerType, _iControllerId, _iCategoryId, _iLayoutId, _bEnabled))
             {
                 throw new ArgumentException($"Rewired: no default {_eControllerType} map for category {_iCategoryId}, layout {_iLayoutId}");
-            }
-        }
-
-        private static void RequireCategory(int _iCategoryId)
-        {
-            if (!ReInput.s_dicMapCategories.ContainsKey(_iCategoryId))
-            {
-                throw new ArgumentException($"Rewired: no map category {_iCategoryId}");
             }
         }
 
