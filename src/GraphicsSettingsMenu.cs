@@ -80,10 +80,11 @@ namespace ELLEDEX.UI.Core.GameSettings
 
 		protected override void OnQualityLevelChanged()
 		{
-			// Switching quality level can replace the pipeline asset and anisotropic mode, so the
-			// toggle values are applied again afterwards.
+			// Switching quality level can replace the pipeline asset, anisotropic mode and texture
+			// limit, so the toggle values and the texture preset are applied again afterwards.
 			EnableHdrRendering(m_hdrRenderingToggle.CurrentValue);
 			EnableAnisotropicTextures(m_anisotropicTexturesToggle.CurrentValue);
+			SetTextureQuality(m_textureQualitySlider.CurrentValue);
 		}
 
 		private void SetShadowResolution(float _fValue)

@@ -123,10 +123,10 @@ namespace ELLEDEX.Tests
         }
 
         [Fact]
-        public void ShadowSlidersSelectOneQualityLevelThenHdrAndAnisotropicApplyAgain()
+        public void ShadowSlidersSelectOneQualityLevelThenHdrAnisotropicAndTexturesApplyAgain()
         {
-            var run = Run("show settings; click Tab_Graphics; click HDR; click AnisotropicTextures; slide ShadowResolution 0; slide ShadowQuality 2; state");
-            Assert.Contains("quality: 4 ShadowsHigh_ResolutionLow, vSyncCount 1, anisotropic Disable,", run["state"]);
+            var run = Run("show settings; click Tab_Graphics; click HDR; click AnisotropicTextures; slide TextureQuality 0; slide ShadowResolution 0; slide ShadowQuality 2; state");
+            Assert.Contains("quality: 4 ShadowsHigh_ResolutionLow, vSyncCount 1, anisotropic Disable, masterTextureLimit 2", run["state"]);
             Assert.Contains("urp: URP_High_Low, renderScale 1, HDR False, grading LowDynamicRange", run["state"]);
         }
 

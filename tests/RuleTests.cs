@@ -173,7 +173,8 @@ namespace ELLEDEX.Tests
         [Fact]
         public void PadButtonWhileMappingKeysIsIgnoredWithSoundAndMappingGoesOn()
         {
-            var run = Run(c_strOpen + "click Attack; pad connect; pad A; key G; screen");
+            var run = Run(c_strOpen + "click Attack; mouse 100 100; pad connect; pad A; key G; screen");
+            Assert.DoesNotContain("Ignored input", run["mouse 100 100"]);
             Assert.Contains("[sound] SfxControlMapperIgnoreInput", run["pad A"]);
             Assert.Contains("GlyphText: text=\"G\"", Glyph(run["screen"], "Attack"));
         }
