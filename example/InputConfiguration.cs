@@ -21,17 +21,17 @@ namespace ELLEDEX.Example
             RewiredHost.Reset();
             ReIconedHost.Reset();
 
-            RewiredHost.AddAction(Actions.MoveHorizontal, "MoveHorizontal", InputActionType.Axis, Category.Default);
-            RewiredHost.AddAction(Actions.MoveVertical, "MoveVertical", InputActionType.Axis, Category.Default);
-            RewiredHost.AddAction(Actions.Attack, "Attack", InputActionType.Button, Category.Default);
-            RewiredHost.AddAction(Actions.Dash, "Dash", InputActionType.Button, Category.Default);
-            RewiredHost.AddAction(Actions.Interact, "Interact", InputActionType.Button, Category.Default);
-            RewiredHost.AddAction(Actions.MoveToCursor, "MoveToCursor", InputActionType.Button, Category.Default);
-            RewiredHost.AddAction(Actions.UISubmit, "UISubmit", InputActionType.Button, Category.UI);
-            RewiredHost.AddAction(Actions.UICancel, "UICancel", InputActionType.Button, Category.UI);
-            RewiredHost.AddAction(Actions.UISwitchLeftPrimary, "UISwitchLeftPrimary", InputActionType.Button, Category.UI);
-            RewiredHost.AddAction(Actions.UISwitchRightPrimary, "UISwitchRightPrimary", InputActionType.Button, Category.UI);
-            RewiredHost.AddAction(Actions.CancelElementAssignment, "CancelElementAssignment", InputActionType.Button, Category.Assignment);
+            RewiredHost.AddAction(Actions.MoveHorizontal, "MoveHorizontal", InputActionType.Axis);
+            RewiredHost.AddAction(Actions.MoveVertical, "MoveVertical", InputActionType.Axis);
+            RewiredHost.AddAction(Actions.Attack, "Attack", InputActionType.Button);
+            RewiredHost.AddAction(Actions.Dash, "Dash", InputActionType.Button);
+            RewiredHost.AddAction(Actions.Interact, "Interact", InputActionType.Button);
+            RewiredHost.AddAction(Actions.MoveToCursor, "MoveToCursor", InputActionType.Button);
+            RewiredHost.AddAction(Actions.UISubmit, "UISubmit", InputActionType.Button);
+            RewiredHost.AddAction(Actions.UICancel, "UICancel", InputActionType.Button);
+            RewiredHost.AddAction(Actions.UISwitchLeftPrimary, "UISwitchLeftPrimary", InputActionType.Button);
+            RewiredHost.AddAction(Actions.UISwitchRightPrimary, "UISwitchRightPrimary", InputActionType.Button);
+            RewiredHost.AddAction(Actions.CancelElementAssignment, "CancelElementAssignment", InputActionType.Button);
 
             BuildKeyboardMouseMaps();
             BuildJoystickMaps();

@@ -87,7 +87,7 @@ namespace ELLEDEX.Example
         public static void ApplyProjectSettings()
         {
             Resolution[] arResolutions = new[] { (1280, 720), (1920, 1080), (1920, 1080), (2560, 1080), (2560, 1440) }
-                .Select((_size, _i) => new Resolution { width = _size.Item1, height = _size.Item2, refreshRate = _i == 2 ? 144 : 60 }).ToArray();
+                .Select(_size => new Resolution { width = _size.Item1, height = _size.Item2 }).ToArray();
             UnityHost.SetDisplay(arResolutions, arResolutions[1], FullScreenMode.FullScreenWindow);
 
             List<UnityHost.QualityLevel> liLevels = new List<UnityHost.QualityLevel>();
@@ -179,7 +179,6 @@ namespace ELLEDEX.Example
             m_mixer.SetFloat("SFXVolume", -5f);
             go.AddComponent<AudioManager>();
             AudioSource audioSource = go.AddComponent<AudioSource>();
-            audioSource.outputAudioMixerGroup = MixerGroup("SFX");
             AudioClip[] arClips = new[] { CoreUIAudioConstants.SfxButtonPress, CoreUIAudioConstants.SfxControlMapperIgnoreInput, CoreUIAudioConstants.SfxSwitchPage }
                 .Select(_strName => new AudioClip { name = _strName }).ToArray();
             go.AddComponent<UIAudio>().Set(("m_audioSource", audioSource), ("m_arClips", arClips));

@@ -1,16 +1,12 @@
-// Stand-in for DOTween Pro: DOTweenAnimation (counts restarts of its tween).
+// Stand-in for DOTween Pro: DOTweenAnimation (there is no tween to play here).
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public class DOTweenAnimation : MonoBehaviour
     {
-        // Host: how often the tween was restarted.
-        public int restartCount { get; private set; }
-
         public void DORestart()
         {
-            restartCount++;
         }
     }
 }

@@ -27,17 +27,15 @@ namespace Rewired
     public abstract class Controller
     {
         public int id { get; }
-        public string name { get; }
         public ControllerType type { get; }
 
         internal readonly List<ControllerElementIdentifier> m_liElements;
         // Elements pressed this frame; cleared at the end of the frame.
         internal readonly HashSet<int> m_hashDownThisFrame = new HashSet<int>();
 
-        internal Controller(int _id, string _name, ControllerType _type, IEnumerable<(string, ControllerElementType)> _elements)
+        internal Controller(int _id, ControllerType _type, IEnumerable<(string, ControllerElementType)> _elements)
         {
             id = _id;
-            name = _name;
             type = _type;
             m_liElements = _elements.Select((_element, _i) => new ControllerElementIdentifier(_i, _element.Item1, _element.Item2)).ToList();
         }
@@ -63,7 +61,7 @@ namespace Rewired
                 "Page Up", "Page Down", "Comma", "Period", "Slash", "Semicolon", "Quote", "Minus", "Equals",
             }).ToArray();
 
-        internal Keyboard() : base(0, "Keyboard", ControllerType.Keyboard, Buttons(s_arKeyNames)) { }
+        internal Keyboard() : base(0, ControllerType.Keyboard, Buttons(s_arKeyNames)) { }
     }
 
     public sealed class Mouse : Controller
@@ -71,7 +69,7 @@ namespace Rewired
         // Input.mousePosition at the previous end of frame; a difference is this frame's movement.
         internal Vector3 m_v3LastPosition = Input.mousePosition;
 
-        internal Mouse() : base(0, "Mouse", ControllerType.Mouse, new[] { ("Mouse Horizontal", ControllerElementType.Axis), ("Mouse Vertical", ControllerElementType.Axis) }
+        internal Mouse() : base(0, ControllerType.Mouse, new[] { ("Mouse Horizontal", ControllerElementType.Axis), ("Mouse Vertical", ControllerElementType.Axis) }
             .Concat(Buttons(new[] { "Left Mouse Button", "Right Mouse Button", "Middle Mouse Button" }))) { }
 
         internal bool bMoved => bElementDown(0) || bElementDown(1);
@@ -89,6 +87,6 @@ namespace Rewired
 
     public sealed class Joystick : Controller
     {
-        internal Joystick(int _id, string _name) : base(_id, _name, ControllerType.Joystick, Buttons(new[] { "A", "B", "X", "Y", "LB", "RB", "Back", "Start" })) { }
+        internal Joystick(int _id) : base(_id, ControllerType.Joystick, Buttons(new[] { "A", "B", "X", "Y", "LB", "RB", "Back", "Start" })) { }
     }
 }

@@ -19,7 +19,7 @@ namespace Rewired
         internal static Keyboard s_keyboard = new Keyboard();
         internal static Mouse s_mouse = new Mouse();
         // Every joystick is the same gamepad, so one describes the joystick elements.
-        private static readonly Joystick s_joystickTemplate = new Joystick(-1, "Gamepad");
+        private static readonly Joystick s_joystickTemplate = new Joystick(-1);
         internal static int s_iNextJoystickId;
 
         public static PlayerHelper players { get; } = new PlayerHelper();

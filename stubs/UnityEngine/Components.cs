@@ -44,8 +44,6 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        [field: SerializeField] public AudioMixerGroup outputAudioMixerGroup { get; set; }
-
         public void PlayOneShot(AudioClip clip)
         {
             if (!isActiveAndEnabled)

@@ -79,7 +79,6 @@ namespace UnityEngine.Events
         private protected override Type argumentType => null;
 
         public void AddListener(UnityAction call) => m_liListeners.Add(call);
-        public void RemoveAllListeners() => m_liListeners.Clear();
 
         public void Invoke()
         {

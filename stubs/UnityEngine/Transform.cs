@@ -53,7 +53,6 @@ namespace UnityEngine
         [field: SerializeField] public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         [field: SerializeField] public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         [field: SerializeField] public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        [field: SerializeField] public Vector2 anchoredPosition { get; set; }
         [field: SerializeField] public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         // Size from the parent's rect, the anchors' spread and sizeDelta; position from the pivot.

@@ -8,9 +8,7 @@ namespace MM.GameState
         public enum GameState
         {
             Boot,
-            Loading,
             MainMenu,
-            InGame,
             Paused,
         }
 
