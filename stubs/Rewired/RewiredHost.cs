@@ -67,8 +67,8 @@ namespace Rewired
             return joystick != null && Press(joystick, _strButtonName);
         }
 
-        // Connects a gamepad, assigns it to the player with the fewest joysticks (lowest id on a tie), loads its startup maps and raises ControllerConnectedEvent; returns its id.
-        public static int ConnectJoystick()
+        // Connects a gamepad, assigns it to the player with the fewest joysticks (lowest id on a tie), loads its startup maps and raises ControllerConnectedEvent.
+        public static void ConnectJoystick()
         {
             Joystick joystick = new Joystick(ReInput.s_iNextJoystickId++);
             ReInput.s_liJoysticks.Add(joystick);
@@ -84,7 +84,6 @@ namespace Rewired
             }
 
             ReInput.RaiseControllerEvent(joystick, true);
-            return joystick.id;
         }
 
         // Disconnects the last connected joystick: its owner loses it and its maps, then ControllerDisconnectedEvent; false when there is none.
