@@ -89,9 +89,10 @@ namespace ELLEDEX.UI.Core.GameSettings
 
             if (!_bJoystick && defaultAem == null)
             {
-                defaultControllerMap = ControlMapper.GetControllerMap(ControllerType.Mouse, rePlayer, iMapCategoryId, iLayoutId);
-                if (defaultControllerMap != null)
+                ControllerMap mouseControllerMap = ControlMapper.GetControllerMap(ControllerType.Mouse, rePlayer, iMapCategoryId, iLayoutId);
+                if (mouseControllerMap != null)
                 {
+                    defaultControllerMap = mouseControllerMap;
                     defaultAem = ControlMapper.GetActionElementMap(defaultControllerMap, iActionId, eAxisContribution);
                 }
             }

@@ -179,6 +179,7 @@ namespace ELLEDEX.UI.Core.GameSettings
             // Mapper always opens on layout 0 with its pending state cleared.
             m_controlMapper.UpdateLayout(0);
             m_controlMapper.Show();
+            m_controlMapper.OnHide -= EnableWindowCanvas;
             m_controlMapper.OnHide += EnableWindowCanvas;
         }
 

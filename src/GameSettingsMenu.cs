@@ -62,6 +62,7 @@ namespace ELLEDEX.UI.Core.GameSettings
             IngameBugReportUI.OnReportBug  -= LogSettings;
             UIScreenInfoButton.OnShowInfo  -= OnShowInfoTooltip;
             UIScreenInfoButton.OnHideInfo  -= HideInfoTooltip;
+            PlayerMousePointer.OnPlayerMousePointerPositionChanged -= UpdateInfoTooltipPosition;
             
             base.OnDestroy();
         }

@@ -47,6 +47,11 @@ namespace ELLEDEX.UI.Core.GameSettings
 			m_initializeOperation.Completed += InitializeCompleted;
 		}
 
+		private void OnDestroy()
+		{
+			LocalizationSettings.SelectedLocaleChanged -= LocalizationSettings_SelectedLocaleChanged;
+		}
+
 		private void InitializeCompleted(AsyncOperationHandle obj)
 		{
 			// The group makes the language toggles mutually exclusive.

@@ -106,10 +106,11 @@ namespace ELLEDEX.UI.Core.GameSettings
 
 		public void OnPlayButtonClicked()
 		{
-			// Can still be null if no lookup ran earlier; saving then writes only this character.
+			// Loads the saved set if no lookup ran earlier, so saving keeps the other characters.
 			if (s_hashMadeMovementChoiceWithCharacters == null)
 			{
-				s_hashMadeMovementChoiceWithCharacters = new HashSet<string>();
+				s_hashMadeMovementChoiceWithCharacters = MonoBehaviourSingleton<SaveLoadManager>.Instance
+					.LoadGameSettingsDataWithKey(c_strMovementChoiceMadePerCharacterKey, new HashSet<string>());
 			}
 
 			s_hashMadeMovementChoiceWithCharacters.Add(m_strCharacterName);
@@ -158,8 +159,8 @@ namespace ELLEDEX.UI.Core.GameSettings
 
 		public static void RemoveCharacterFromMovementChoiceList(string _strCharacter)
 		{
-			// Nothing is saved if the set was never loaded or the name is absent.
-			if (s_hashMadeMovementChoiceWithCharacters == null ||
+			// The saved set is loaded first; nothing is saved if the name is absent.
+			if (!bHasCharacterMadeMovementChoice(_strCharacter) ||
 				!s_hashMadeMovementChoiceWithCharacters.Remove(_strCharacter))
 			{
 				return;

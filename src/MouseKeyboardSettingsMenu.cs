@@ -165,7 +165,9 @@ namespace ELLEDEX.UI.Core.GameSettings
 			m_controlMapper.UpdateLayout(RewiredControllerManager.s_bKeyboardMovementEnabled ? 0 : 1);
 
 			m_controlMapper.Show();
-			// Subscribes on each open; the handler is removed when this menu hides.
+			// Subscribed once however often the mapper opens; the handler is removed when this menu
+			// hides.
+			m_controlMapper.OnHide -= EnableWindowCanvas;
 			m_controlMapper.OnHide += EnableWindowCanvas;
 		}
 

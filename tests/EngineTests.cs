@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
@@ -145,6 +147,26 @@ namespace ELLEDEX.Tests
             Assert.True(bStartValue(strKey, true));
             Assert.True(bStartValue(strKey, false));
             Assert.False(bStartValue(strKey + "_other", false));
+        }
+
+        [Fact]
+        public void DestroyedLanguageListNoLongerFollowsTheLocale()
+        {
+            Locale[] arLocales = { Locale.CreateLocale("en"), Locale.CreateLocale("de") };
+            LocalizationHost.SetLocales(arLocales, arLocales[0]);
+            Toggle prefab = SceneKit.Toggle("LanguageToggle", null);
+            SceneKit.Text("Label", prefab.transform);
+            GameObject goList = new GameObject("Languages", typeof(RectTransform));
+            Awoken<LanguageSelectionList>(goList, ("p_languageToggle", prefab), ("m_rtContainer", goList.transform));
+            UnityHost.RunFrame();
+            Toggle[] arToggles = goList.GetComponentsInChildren<Toggle>();
+
+            UnityEngine.Object.Destroy(goList);
+            LocalizationSettings.SelectedLocale = arLocales[1];
+            bool bFollowed = arToggles[1].isOn;
+            LocalizationSettings.SelectedLocale = arLocales[0];
+            Assert.Equal(2, arToggles.Length);
+            Assert.False(bFollowed);
         }
 
         [Fact]

@@ -241,6 +241,7 @@ namespace ELLEDEX.Tests
             var run = Run("show movement Elle; state", strData);
             Assert.Contains("movement choice not shown for Elle", run["show movement Elle"]);
             Assert.Contains("stationary casting: False,", run["state"]);
+            Assert.DoesNotContain("not shown", Run("forget Elle; show movement Elle", strData)["show movement Elle"]);
         }
     }
 }

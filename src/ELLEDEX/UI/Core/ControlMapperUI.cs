@@ -217,6 +217,11 @@ namespace ELLEDEX.UI.Core
             for (int i = 0; i < m_arRemappableActionRows.Length; i++)
             {
                 GameSettings.ControlMapperActionElementRow row = m_arRemappableActionRows[i];
+                if (row == null)
+                {
+                    continue;
+                }
+
                 row.UpdateInputGlyph(m_iActivePlayerId, m_bJoystickMapping, _iLayout, false);
                 row.ClearPendingChangeState();
             }
@@ -307,7 +312,7 @@ namespace ELLEDEX.UI.Core
         {
             foreach (GameSettings.ControlMapperActionElementRow row in m_arRemappableActionRows)
             {
-                if (row.iActionId == _iActionid)
+                if (row != null && row.iActionId == _iActionid)
                 {
                     row.UpdateInputGlyph(m_iActivePlayerId, m_bMappingJoystick, m_iActiveLayoutId, true);
                 }
@@ -415,9 +420,8 @@ namespace ELLEDEX.UI.Core
             {
                 GameSettings.ControlMapperActionElementRow row = m_arRemappableActionRows[i];
 
-                // Only active rows are redrawn; this also reads each slot, so a null gap would
-                // throw here.
-                if (!row.bIsActive)
+                // Only active rows are redrawn; null gaps are passed over.
+                if (row == null || !row.bIsActive)
                 {
                     continue;
                 }
@@ -470,7 +474,7 @@ namespace ELLEDEX.UI.Core
         {
             for (int i = 0; i < m_arRemappableActionRows.Length; i++)
             {
-                m_arRemappableActionRows[i].ClearPendingChangeState();
+                m_arRemappableActionRows[i]?.ClearPendingChangeState();
             }
 
             MenuClearPendingChangeState();
