@@ -106,12 +106,8 @@ namespace ELLEDEX.UI.Core.GameSettings
 
 		public void OnPlayButtonClicked()
 		{
-			// Loads the saved set if no lookup ran earlier, so saving keeps the other characters.
-			if (s_hashMadeMovementChoiceWithCharacters == null)
-			{
-				s_hashMadeMovementChoiceWithCharacters = MonoBehaviourSingleton<SaveLoadManager>.Instance
-					.LoadGameSettingsDataWithKey(c_strMovementChoiceMadePerCharacterKey, new HashSet<string>());
-			}
+			// The lookup loads the saved set if none ran earlier, so saving keeps the other characters.
+			bHasCharacterMadeMovementChoice(m_strCharacterName);
 
 			s_hashMadeMovementChoiceWithCharacters.Add(m_strCharacterName);
 			SaveLoadManager.SaveGameSettingValue(c_strMovementChoiceMadePerCharacterKey, s_hashMadeMovementChoiceWithCharacters);
