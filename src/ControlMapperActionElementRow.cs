@@ -54,63 +54,63 @@ namespace ELLEDEX.UI.Core.GameSettings
             m_inputGlyph.SetInteractable(bShouldBeInteractable(_iLayoutId));
         }
 
-        public void UpdateInputGlyph(int _iPlayer, bool _bJoystick, int _iLayoutId, bool _bForceUpdate = true)
+        public void UpdateInputGlyph(int _iPlayer, bool _bJoystick, int _iActiveLayoutId, bool _bForceUpdate = true)
         {
-            m_inputGlyph.SetInteractable(bShouldBeInteractable(_iLayoutId));
+            m_inputGlyph.SetInteractable(bShouldBeInteractable(_iActiveLayoutId));
 
             // A layout id of -1 on the action means it follows whatever layout is active.
-            int iLayoutId = m_remappableActionDataSO.iLayoutId == -1 ? _iLayoutId : m_remappableActionDataSO.iLayoutId;
+            int iLayoutId = m_remappableActionDataSO.iLayoutId == -1 ? _iActiveLayoutId : m_remappableActionDataSO.iLayoutId;
             // Without forcing, an action pinned to another layout keeps its current glyph.
-            if (!_bForceUpdate && iLayoutId != _iLayoutId)
+            if (!_bForceUpdate && iLayoutId != _iActiveLayoutId)
             {
                 return;
             }
 
             Player rePlayer = ReInput.players.GetPlayer(_iPlayer);
 
-            ActionElementMap defaultAem = null;
+            ActionElementMap actionElementMap = null;
 
             ControllerType eControllerType = _bJoystick ? ControllerType.Joystick : ControllerType.Keyboard;
 
             // The lookup first tries the player's own map. For keyboard actions it then falls back
             // to the mouse map, because keyboard mode covers both devices.
-            ControllerMap defaultControllerMap = ControlMapper.GetControllerMap(eControllerType, rePlayer, iMapCategoryId, iLayoutId);
+            ControllerMap controllerMap = ControlMapper.GetControllerMap(eControllerType, rePlayer, iMapCategoryId, iLayoutId);
             
             ActionElementMap FindDefaultAem(ControllerType _eControllerType)
             {
-                defaultControllerMap = ControlMapper.GetControllerMapInstance(_eControllerType, iMapCategoryId, iLayoutId);
-                return defaultControllerMap == null ? default : ControlMapper.GetActionElementMap(defaultControllerMap, iActionId, eAxisContribution);
+                controllerMap = ControlMapper.GetControllerMapInstance(_eControllerType, iMapCategoryId, iLayoutId);
+                return controllerMap == null ? default : ControlMapper.GetActionElementMap(controllerMap, iActionId, eAxisContribution);
             }
 
-            if (defaultControllerMap != null)
+            if (controllerMap != null)
             {
-                defaultAem = ControlMapper.GetActionElementMap(defaultControllerMap, iActionId, eAxisContribution);
+                actionElementMap = ControlMapper.GetActionElementMap(controllerMap, iActionId, eAxisContribution);
             }
 
-            if (!_bJoystick && defaultAem == null)
+            if (!_bJoystick && actionElementMap == null)
             {
                 ControllerMap mouseControllerMap = ControlMapper.GetControllerMap(ControllerType.Mouse, rePlayer, iMapCategoryId, iLayoutId);
                 if (mouseControllerMap != null)
                 {
-                    defaultControllerMap = mouseControllerMap;
-                    defaultAem = ControlMapper.GetActionElementMap(defaultControllerMap, iActionId, eAxisContribution);
+                    controllerMap = mouseControllerMap;
+                    actionElementMap = ControlMapper.GetActionElementMap(controllerMap, iActionId, eAxisContribution);
                 }
             }
 
             // Only when the player has no map at all does it fall back to the shared map instance,
             // again trying keyboard first and then mouse.
-            if (defaultControllerMap == null)
+            if (controllerMap == null)
             {
-                defaultAem = FindDefaultAem(eControllerType);
+                actionElementMap = FindDefaultAem(eControllerType);
 
-                if (!_bJoystick && defaultAem == null)
+                if (!_bJoystick && actionElementMap == null)
                 {
-                    defaultAem = FindDefaultAem(ControllerType.Mouse);
+                    actionElementMap = FindDefaultAem(ControllerType.Mouse);
                 }
             }
             
             // A null map here makes the glyph hide both its sprite and its text.
-            SetActionElementMap(defaultAem, rePlayer);
+            SetActionElementMap(actionElementMap, rePlayer);
         }
 
         public void SetActionElementMap(ActionElementMap _actionElementMap, Player _rePlayer)

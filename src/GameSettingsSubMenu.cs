@@ -196,10 +196,10 @@ namespace ELLEDEX.UI.Core.GameSettings
         /// </summary>
         private void UpdateHasPendingChanges()
         {
-            bool bHasPendingChanges = m_iPendingChangesControls > 0;
-            if (bHasPendingChanges != m_bHasPendingChanges)
+            bool bNewHasPendingChanges = m_iPendingChangesControls > 0;
+            if (bNewHasPendingChanges != m_bHasPendingChanges)
             {
-                m_bHasPendingChanges = bHasPendingChanges;
+                m_bHasPendingChanges = bNewHasPendingChanges;
                 GameSettingsMenu.SetGraphicsColor(m_arPendingChangesColorGraphics, m_bHasPendingChanges ? UIManager.UIConstants.PendingChangesColor : Color.white);
                 m_goPendingChanges.SetActive(m_bHasPendingChanges);
                 OnHasPendingChangesChanged?.Invoke(m_bHasPendingChanges);

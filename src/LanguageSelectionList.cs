@@ -52,7 +52,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 			LocalizationSettings.SelectedLocaleChanged -= LocalizationSettings_SelectedLocaleChanged;
 		}
 
-		private void InitializeCompleted(AsyncOperationHandle obj)
+		private void InitializeCompleted(AsyncOperationHandle _operation)
 		{
 			// The group makes the language toggles mutually exclusive.
 			m_ToggleGroup = m_rtContainer.gameObject.AddComponent<ToggleGroup>();
@@ -63,16 +63,16 @@ namespace ELLEDEX.UI.Core.GameSettings
 				Toggle newLanguageToggle = Instantiate(p_languageToggle, m_rtContainer);
 
 				// Falls back to the locale's own name when no culture info exists.
-				string name = (m_bUseNativeNames && locale.Identifier.CultureInfo != null) ? locale.Identifier.CultureInfo.NativeName : locale.ToString();
+				string strLanguageName = (m_bUseNativeNames && locale.Identifier.CultureInfo != null) ? locale.Identifier.CultureInfo.NativeName : locale.ToString();
 
 				if (!m_bUseNativeNames && m_bRemoveLanguageCode)
 				{
 					// Strips a parenthesised code such as " (de)". Native names are left as they
 					// are.
-					name = Regex.Replace(name, " \\(.*?\\)", "");
+					strLanguageName = Regex.Replace(strLanguageName, " \\(.*?\\)", "");
 				}
 
-				newLanguageToggle.name = name;
+				newLanguageToggle.name = strLanguageName;
 				newLanguageToggle.GetComponentInChildren<TextMeshProUGUI>().text = newLanguageToggle.name;
 
 				// Sets the state without notifying, so building the list does not change the
@@ -83,9 +83,9 @@ namespace ELLEDEX.UI.Core.GameSettings
 				m_dictTogglesPerLocale[locale] = newLanguageToggle;
 
 				//When the toggle changes to true update the current locale.
-				newLanguageToggle.onValueChanged.AddListener((val) =>
+				newLanguageToggle.onValueChanged.AddListener((_bIsOn) =>
 				{
-					if (val)
+					if (_bIsOn)
 					{
 						// Unsubscribes while setting the locale so this list does not react to its
 						// own change. Resubscribing starts listening to changes made elsewhere.

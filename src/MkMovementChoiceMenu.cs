@@ -67,7 +67,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 		private void InitializeToggles()
 		{
 			m_mouseMovementToggle.Toggle.onValueChanged.AddListener(OnMouseMovementValueChanged);
-			m_keyboardMovementToggle.Toggle.onValueChanged.AddListener(OnMkMovementValueChanged);
+			m_keyboardMovementToggle.Toggle.onValueChanged.AddListener(OnKeyboardMovementValueChanged);
 		}
 		#endregion
 
@@ -96,7 +96,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 			// without flagging the setting as manually modified.
 			MouseKeyboardSettingsMenu.Instance.SetKeyboardMovementExternal(false);
 		}
-		private void OnMkMovementValueChanged(bool _bValue)
+		private void OnKeyboardMovementValueChanged(bool _bValue)
 		{
 			if (!_bValue) { return; }
 

@@ -222,14 +222,14 @@ namespace ELLEDEX.UI.Core.GameSettings
 			//Skip the keyboard movement setting so it doesn't get reset - it will instead be in its default state when the character is created.
 			for (int i = 0; i < m_liSettingControls.Count; ++i)
 			{
-				IGameSettingControl iSetting = m_liSettingControls[i];
+				IGameSettingControl settingControl = m_liSettingControls[i];
 				// Keyboard movement stays as it is; it is chosen per character instead.
-				if (iSetting.Equals(m_keyboardMovementToggle))
+				if (settingControl.Equals(m_keyboardMovementToggle))
 				{
 					continue;
 				}
 
-				iSetting.RestoreDefaultValue();
+				settingControl.RestoreDefaultValue();
 			}
 		}
 

@@ -308,11 +308,11 @@ namespace ELLEDEX.UI.Core
         /// <summary>
         /// Several rows may show the same action; all of them are refreshed.
         /// </summary>
-        private void UpdateRowsWithAction(int _iActionid)
+        private void UpdateRowsWithAction(int _iActionId)
         {
             foreach (GameSettings.ControlMapperActionElementRow row in m_arRemappableActionRows)
             {
-                if (row != null && row.iActionId == _iActionid)
+                if (row != null && row.iActionId == _iActionId)
                 {
                     row.UpdateInputGlyph(m_iActivePlayerId, m_bMappingJoystick, m_iActiveLayoutId, true);
                 }
