@@ -37,8 +37,7 @@ namespace ELLEDEX.UI.Core.GameSettings
                 {
                     for (int i = 0; i < m_arSettingPresets.Length; i++)
                     {
-                        TDataSO data = m_arSettingPresets[i];
-                        m_defaultValueDropdown.Add(data.name, i);
+                        m_defaultValueDropdown.Add(m_arSettingPresets[i].name, i);
                     }
                 }
             }

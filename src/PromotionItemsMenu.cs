@@ -64,8 +64,8 @@ namespace ELLEDEX.UI.Core.GameSettings
             // Exactly one spacer shows when only one of the validation text and the check button
             // is visible, so the layout height stays the same. When both or neither are visible,
             // no spacer shows.
-            m_goLayoutSpacing.gameObject.SetActive(!m_validationText.gameObject.activeSelf && m_checkCodeButton.gameObject.activeSelf);
-            m_goLayoutSpacingUnderButton.gameObject.SetActive(m_validationText.gameObject.activeSelf && !m_checkCodeButton.gameObject.activeSelf);
+            m_goLayoutSpacing.SetActive(!m_validationText.gameObject.activeSelf && m_checkCodeButton.gameObject.activeSelf);
+            m_goLayoutSpacingUnderButton.SetActive(m_validationText.gameObject.activeSelf && !m_checkCodeButton.gameObject.activeSelf);
         }
 
         void LerpColor()
@@ -106,7 +106,7 @@ namespace ELLEDEX.UI.Core.GameSettings
             m_inputField.placeholder.gameObject.SetActive(true);
         }
 
-        void OnSelectInputField(string arg0)
+        void OnSelectInputField(string _strText)
         {
             m_inputField.placeholder.gameObject.SetActive(false);
 
@@ -135,9 +135,9 @@ namespace ELLEDEX.UI.Core.GameSettings
             }
         }
 
-        void OnInputFieldValueChanged(string _strName)
+        void OnInputFieldValueChanged(string _strCode)
         {
-            bool bContainsText = !string.IsNullOrEmpty(_strName);
+            bool bContainsText = !string.IsNullOrEmpty(_strCode);
             // Any edit hides the previous result. The check button is only offered while the field
             // holds text.
             m_validationText.gameObject.SetActive(false);
@@ -148,9 +148,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 
         void OnInputFieldEndEdit(string _strCode)
         {
-            bool bEmpty = string.IsNullOrEmpty(_strCode);
-
-            if (bEmpty)
+            if (string.IsNullOrEmpty(_strCode))
             {
                 m_inputField.placeholder.gameObject.SetActive(true);
             }
@@ -171,7 +169,7 @@ namespace ELLEDEX.UI.Core.GameSettings
             // Codes are compared in upper case, so typed letter case does not matter.
             string strCode = m_inputField.text.ToUpper();
             SaveLoadManager.Instance.PromotionItemUnlocker.UnlockPromotionCode(strCode,
-                (global::PromotionItemUnlocker.PromotionItemUnlockData _unlockData) =>
+                (PromotionItemUnlocker.PromotionItemUnlockData _unlockData) =>
                 {
                     // The field is cleared only after a new unlock. For invalid or already used
                     // codes the text stays so the player can see or correct it.
@@ -194,7 +192,7 @@ namespace ELLEDEX.UI.Core.GameSettings
             m_bLerpColor = true;
         }
 
-        void UpdateValidationText(global::PromotionItemUnlocker.PromotionItemUnlockData _unlockData)
+        void UpdateValidationText(PromotionItemUnlocker.PromotionItemUnlockData _unlockData)
         {
             // The already-unlocked case is checked first, so it takes priority over the valid-code
             // message.

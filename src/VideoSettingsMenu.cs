@@ -58,7 +58,7 @@ namespace ELLEDEX.UI.Core.GameSettings
 
             CacheAvailableResolutions();
             m_screenResolutionSlider.SetResolutionOptions(m_arResolutionOptionTexts);
-            InitializeSettingControl(m_screenResolutionSlider, SetResolution, (float)m_iActiveResolution);
+            InitializeSettingControl(m_screenResolutionSlider, SetResolution, m_iActiveResolution);
 
             // Clears any pending flags that initialisation may have set, so the first save does
             // not re-apply the startup resolution.
