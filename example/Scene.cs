@@ -19,6 +19,7 @@ using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using static ELLEDEX.Example.SceneKit;
 using Actions = RewiredConsts.Actions;
+using Category = RewiredConsts.Category;
 
 namespace ELLEDEX.Example
 {
@@ -444,13 +445,12 @@ namespace ELLEDEX.Example
         {
             MouseKeyboardSettingsMenu menu = SubMenu<MouseKeyboardSettingsMenu>("MouseKeyboard", 1, out Transform[] arPages);
             Transform page = arPages[0];
-            const int c_iKeyboardMovement = 0, c_iMouseMovement = 1;
             ControlMapperUI mapper = ControlMapper("KeyboardMapper", _settingsMenu, false,
-                RemappableAction("Move Up", Actions.MoveVertical, Rewired.Pole.Positive, c_iKeyboardMovement),
-                RemappableAction("Move Down", Actions.MoveVertical, Rewired.Pole.Negative, c_iKeyboardMovement),
-                RemappableAction("Move Left", Actions.MoveHorizontal, Rewired.Pole.Negative, c_iKeyboardMovement),
-                RemappableAction("Move Right", Actions.MoveHorizontal, Rewired.Pole.Positive, c_iKeyboardMovement),
-                RemappableAction("Move To Cursor", Actions.MoveToCursor, Rewired.Pole.Positive, c_iMouseMovement),
+                RemappableAction("Move Up", Actions.MoveVertical, Rewired.Pole.Positive, InputConfiguration.c_iLayoutKeyboardMovement),
+                RemappableAction("Move Down", Actions.MoveVertical, Rewired.Pole.Negative, InputConfiguration.c_iLayoutKeyboardMovement),
+                RemappableAction("Move Left", Actions.MoveHorizontal, Rewired.Pole.Negative, InputConfiguration.c_iLayoutKeyboardMovement),
+                RemappableAction("Move Right", Actions.MoveHorizontal, Rewired.Pole.Positive, InputConfiguration.c_iLayoutKeyboardMovement),
+                RemappableAction("Move To Cursor", Actions.MoveToCursor, Rewired.Pole.Positive, InputConfiguration.c_iLayoutLeftMouseMovement),
                 RemappableAction("Attack", Actions.Attack, _iColumn: 1),
                 RemappableAction("Dash", Actions.Dash, _iColumn: 1),
                 RemappableAction("Interact", Actions.Interact, _iColumn: 1));
@@ -493,7 +493,7 @@ namespace ELLEDEX.Example
             Rewired.Pole _eContribution = Rewired.Pole.Positive, int _iLayoutId = -1, int _iColumn = 0)
         {
             RemappableActionData_SO action = Asset<RemappableActionData_SO>(_strName,
-                ("m_iActionId", _iActionId), ("m_iMapCategoryId", 0), ("m_eAxisContribution", _eContribution),
+                ("m_iActionId", _iActionId), ("m_iMapCategoryId", Category.Default), ("m_eAxisContribution", _eContribution),
                 ("m_iLayoutId", _iLayoutId), ("m_bRemappable", true), ("m_strActionName", _strName));
             return new ControlMapperActionLayoutData_SO.ActionDataEntry().Set(("m_remappableActionSO", action), ("m_iMenuColumn", _iColumn));
         }

@@ -159,7 +159,7 @@ namespace ELLEDEX.UI.Core.GameSettings
         }
 
         /// <summary>
-        /// ModifyZeroBasedIndex takes the list count, so the step presumably wraps from the last
+        /// ModifyZeroBasedIndex wraps the index into the list count, so the step goes from the last
         /// tab to the first and back.
         /// </summary>
         private void ChangeActiveSubMenu(int _iDirection)

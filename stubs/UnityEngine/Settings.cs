@@ -81,8 +81,9 @@ namespace UnityEngine
         public static int height { get; internal set; }
         public static FullScreenMode fullScreenMode { get; set; }
 
-        // Resizes every root Canvas to the new size; their subtrees get OnRectTransformDimensionsChange.
         internal const string c_strWidthKey = "Screenmanager Resolution Width", c_strHeightKey = "Screenmanager Resolution Height", c_strModeKey = "Screenmanager Fullscreen mode";
+
+        // Resizes every root Canvas to the new size; their subtrees get OnRectTransformDimensionsChange.
 
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
